@@ -100,19 +100,19 @@ namespace Pult
 			string result = String.Empty;
 			switch (type)
 			{
-				case MeashuredValueType.DD_Probe:
+				case MeashuredValueType.Gamma:
 					result = "мкЗв/ч";
 					if (Translation.TableRef.ContainsKey("mkZv/h")) result = Translation.TableRef["mkZv/h"];
 					break;
-				case MeashuredValueType.DD_Condition:
+				case MeashuredValueType.Beta:
 					result = "1/мин*см²";
 					if (Translation.TableRef.ContainsKey("1/min*sm2")) result = Translation.TableRef["1/min*sm2"];
 					break;
-				case MeashuredValueType.AD_Probe:
+				case MeashuredValueType.Alpha:
 					result = "1/мин*см²";
 					if (Translation.TableRef.ContainsKey("1/min*sm2")) result = Translation.TableRef["1/min*sm2"];
 					break;
-				case MeashuredValueType.AD_Condition:
+				case MeashuredValueType.Neutron:
 					result = "мкЗв/ч";
 					if (Translation.TableRef.ContainsKey("mkZv/h")) result = Translation.TableRef["mkZv/h"];
 					break;

@@ -94,12 +94,12 @@ namespace Pult
                 }
 
                 //Окрашиваем плохие и альтернативные значения в другой цвет
-                if (a.ValueStatus == ValueStatusEnum.Alternative)
+                if (a.ValueStatus == ValueStatusEnum.Alarm1Exceeding)
                 {
                     lvi.BackColor = Color.Yellow;
                 }
                 else
-                if (a.ValueStatus == ValueStatusEnum.Bad)
+                if (a.ValueStatus == ValueStatusEnum.Alarm2Exceeding)
                 {
                     lvi.BackColor = Color.FromArgb(100, 255, 100, 100);
                 }
@@ -191,12 +191,12 @@ namespace Pult
                     }
 
                     //Окрашиваем плохие и альтернативные значения в другой цвет
-                    if (archive[i].ValueStatus == ValueStatusEnum.Alternative)
+                    if (archive[i].ValueStatus == ValueStatusEnum.Alarm1Exceeding)
                     {
                         lvi.BackColor = Color.Yellow;
                     }
                     else
-                    if (archive[i].ValueStatus == ValueStatusEnum.Bad)
+                    if (archive[i].ValueStatus == ValueStatusEnum.Alarm2Exceeding)
                     {
                         lvi.BackColor = Color.FromArgb(100, 255, 100, 100);
                     }

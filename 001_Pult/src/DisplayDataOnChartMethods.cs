@@ -78,11 +78,11 @@ namespace Pult
             {
                 DataPoint p = new DataPoint(0, archiveItem.Value);
                 p.AxisLabel = archiveItem.DateTime.ToString("HH:mm:ss");
-                if (archiveItem.ValueStatus == ValueStatusEnum.Warning)
+                if (archiveItem.ValueStatus == ValueStatusEnum.Alarm1Exceeding)
                 {
                     p.Color = System.Drawing.Color.Yellow;
                 }
-                else if (archiveItem.ValueStatus == ValueStatusEnum.Alarm)
+                else if (archiveItem.ValueStatus == ValueStatusEnum.Alarm2Exceeding)
                 {
                     p.Color = System.Drawing.Color.Red;
                 }
@@ -101,11 +101,11 @@ namespace Pult
             {
                 DataPoint p = new DataPoint(0, archiveItem.Value);
                 p.AxisLabel = archiveItem.DateTime.ToString("HH:mm:ss");
-                if (archiveItem.ValueStatus == ValueStatusEnum.Warning)
+                if (archiveItem.ValueStatus == ValueStatusEnum.Alarm1Exceeding)
                 {
                     p.Color = System.Drawing.Color.Yellow;
                 }
-                else if (archiveItem.ValueStatus == ValueStatusEnum.Alarm)
+                else if (archiveItem.ValueStatus == ValueStatusEnum.Alarm2Exceeding)
                 {
                     p.Color = System.Drawing.Color.Red;
                 }

@@ -216,7 +216,7 @@ namespace Pult
                 try
                 {
                     mBS2 = new MBS2(serialPort);
-                    if (mBS2.Ping(ref diBusAddress))
+                    if (mBS2.Ping(out diBusAddress))
                         mBS2.DiBusAddress = diBusAddress;
 
                     radioChannelNumber = mBS2.GetRadioChannelNumber();
@@ -242,7 +242,7 @@ namespace Pult
                             sp.ReadTimeout = 200;
                             byte[] diBusAddress = new byte[3];
 
-                            if (MBS2.Find(ref diBusAddress, sp))
+                            if (MBS2.Find(out diBusAddress, sp))
                             {
                                 mBS2 = new MBS2(serialPort);
                                 mBS2.DiBusAddress = diBusAddress;
@@ -582,7 +582,7 @@ namespace Pult
                 psi.FileName = exePath;
                 psi.UseShellExecute = true;
                 psi.WorkingDirectory = new FileInfo(psi.FileName).DirectoryName;
-                psi.Arguments = $"{serialPort.PortName} {serialPort.BaudRate} {((translation.Language == Language.Ru) ? "Ru" : "En")}";
+                psi.Arguments = $"{serialPort.PortName} {serialPort.BaudRate} {((translation.Language == EnabledLanguages.Russian) ? "Ru" : "En")}";
                 p.StartInfo = psi;
                 p.EnableRaisingEvents = true;
                 p.Exited += Proc_Exited;

@@ -274,11 +274,11 @@ namespace Pult
             if (translation.Table.ContainsKey("lblBDType"))
             {
                 this.lblBDType.Text = translation.Table["lblBDType"];
-                if (device != null  && device.BDType == BDType.BDKG)
+                if (device != null  && device.BDType == BDType.BDKG_R20D)
                     this.lblBDType.Text = translation.Table["BDKG"];
-                else if (device != null && device.BDType == BDType.BDZA)
+                else if (device != null && device.BDType == BDType.BDZA_R5D)
                     this.lblBDType.Text = translation.Table["BDZA"];
-                else if (device != null &&device.BDType == BDType.BDZB) 
+                else if (device != null &&device.BDType == BDType.BDZB_R5D) 
                     this.lblBDType.Text = translation.Table["BDZB"];
             }
 
@@ -605,15 +605,15 @@ namespace Pult
             gmappOperator.ClearMarkers();
             foreach (var value in archivePage)
             {
-                if (value.GPSValidation == GPSValidation.OK)
+                if (value.GPSValidation == GPSValidation.Valid)
                 {
                     GMarkerGoogleType marker = GMarkerGoogleType.green_small;
 
-                    if (value.ValueStatus == ValueStatusEnum.OK)
+                    if (value.ValueStatus == ValueStatusEnum.Alarm1Exceeding)
                     {
                         marker = GMarkerGoogleType.yellow_small;
                     }
-                    else if (value.ValueStatus == ValueStatusEnum.Warning)
+                    else if (value.ValueStatus == ValueStatusEnum.Alarm2Exceeding)
                     {
                         marker = GMarkerGoogleType.red_small;
                     }

@@ -220,15 +220,15 @@ namespace Pult
         {
             DisplayDeviceData = new Dictionary<ZyablikRequestAddress, Action>()
             {
-                { ZyablikRequestAddress.MEASUREMENT, DisplayMeshureData},
-                { ZyablikRequestAddress.BDKG_ACCUMULATOR,DisplayBDKGAccumulatorData},
-                { ZyablikRequestAddress.FULL_DATA, DisplayFullData },
-                { ZyablikRequestAddress.UPI_ACCUMULATOR, DisplayUPIAccumulatorData},
-                { ZyablikRequestAddress.DEVICE_ARCHIVE, DisplayDeviceArchiveData},
-                { ZyablikRequestAddress.SETTINGS,()=> { DisplaySettingsDataGridView(); }},
-                { ZyablikRequestAddress.BETTA_GAMMA, DisplayBetaGammaMeashure },
-                { ZyablikRequestAddress.ALPHA_DATA, DisplayAlphaMeashure },
-                { ZyablikRequestAddress.NEUTRON_DATA, DisplayNeutronMeashure}
+                { ZyablikRequestAddress.GammaMeshure, DisplayMeshureData},
+                { ZyablikRequestAddress.BDKGAccumulator,DisplayBDKGAccumulatorData},
+                { ZyablikRequestAddress.Spectr, DisplayFullData },
+                { ZyablikRequestAddress.UPIAccumulator, DisplayUPIAccumulatorData},
+                { ZyablikRequestAddress.Archive, DisplayDeviceArchiveData},
+                { ZyablikRequestAddress.Settings,()=> { DisplaySettingsDataGridView(); }},
+                { ZyablikRequestAddress.BetaGammaMeashure, DisplayBetaGammaMeashure },
+                { ZyablikRequestAddress.AlphaMeashure, DisplayAlphaMeashure },
+                { ZyablikRequestAddress.NeutronMeashure, DisplayNeutronMeashure}
             };
 
         }
@@ -538,7 +538,7 @@ namespace Pult
 
         private void DisplayUIDependOnBD()
         {
-            if (device != null && device.BDType == BDType.BDKG)
+            if (device != null && device.BDType == BDType.BDKG_R20D)
                 {
                     pbxBD.Image = imageListBlockDetections.Images[8];
                     if (translation.Table.ContainsKey("BDKG"))
@@ -565,7 +565,7 @@ namespace Pult
                     InitialDGVSpectrum();
                 tabControl1.SelectedTab = tabPageMeshure;
             }
-                else if (device != null && device.BDType == BDType.BDZB)
+                else if (device != null && device.BDType == BDType.BDZB_R5D)
                 {
                     pbxBD.Image = imageListBlockDetections.Images[7];
                     if(translation.Table.ContainsKey("BDZB"))
@@ -590,7 +590,7 @@ namespace Pult
                 tabControl1.SelectedTab = tabPageBetaMeashure;
 
             }
-                else if (device != null && device.BDType == BDType.BDZA)
+                else if (device != null && device.BDType == BDType.BDZA_R5D)
                 {
                     pbxBD.Image = imageListBlockDetections.Images[6];
                     if(translation.Table.ContainsKey("BDZA"))
@@ -616,7 +616,7 @@ namespace Pult
                 tabControl1.SelectedTab = tabPageAlphaMeashure;
 
             }
-                else if (device != null && device.BDType == BDType.BDNeutron)
+                else if (device != null && device.BDType == BDType.Neutron)
                 {
                     pbxBD.Image = imageListBlockDetections.Images[9];
                     if(translation.Table.ContainsKey("Neutron"))

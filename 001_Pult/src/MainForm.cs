@@ -54,7 +54,7 @@ namespace Pult
         private Thread logFormThread;
 
         private ArchiveViewMode archiveViewMode;
-        private uint AlnorenTime_old;
+        private uint DozaTime_old;
 
         private IContainer components;
         private MenuStrip menuStrip1;
@@ -288,44 +288,44 @@ namespace Pult
             {
                 {GetDataMode.GamaMeshure,
                     new List<RequestTaskItem>{
-                        new RequestTaskItem(ZyablikRequestAddress.MeasureData,1),
-                        new RequestTaskItem(ZyablikRequestAddress.Service,100),
-                        new RequestTaskItem(ZyablikRequestAddress.Intensimetr, 100)
+                        new RequestTaskItem(ZyablikRequestAddress.GammaMeshure,1),
+                        new RequestTaskItem(ZyablikRequestAddress.UPIAccumulator,100),
+                        new RequestTaskItem(ZyablikRequestAddress.Spectr, 100)
                     }
                 },
                 {GetDataMode.SpectrumMode,
                     new List<RequestTaskItem> {
-                        new RequestTaskItem(ZyablikRequestAddress.MeasureData,1),
-                        new RequestTaskItem(ZyablikRequestAddress.Service,100),
-                        new RequestTaskItem(ZyablikRequestAddress.Intensimetr, 100)
+                        new RequestTaskItem(ZyablikRequestAddress.GammaMeshure,1),
+                        new RequestTaskItem(ZyablikRequestAddress.UPIAccumulator,100),
+                        new RequestTaskItem(ZyablikRequestAddress.Spectr, 100)
                     }
                 },
                 { GetDataMode.Battery,
                     new List<RequestTaskItem> {
-                        new RequestTaskItem(ZyablikRequestAddress.Accumulator,1),
-                        new RequestTaskItem(ZyablikRequestAddress.Service, 10),
-                        new RequestTaskItem(ZyablikRequestAddress.Intensimetr,10)
+                        new RequestTaskItem(ZyablikRequestAddress.BDKGAccumulator,1),
+                        new RequestTaskItem(ZyablikRequestAddress.UPIAccumulator, 10),
+                        new RequestTaskItem(ZyablikRequestAddress.Spectr,10)
                     }
                 },
                 {GetDataMode.BetaMeshure,
                     new List<RequestTaskItem>{
-                        new RequestTaskItem(ZyablikRequestAddress.BetaView,1),
-                        new RequestTaskItem(ZyablikRequestAddress.Service,100),
-                        new RequestTaskItem(ZyablikRequestAddress.Intensimetr, 100)
+                        new RequestTaskItem(ZyablikRequestAddress.BetaGammaMeashure,1),
+                        new RequestTaskItem(ZyablikRequestAddress.UPIAccumulator,100),
+                        new RequestTaskItem(ZyablikRequestAddress.Spectr, 100)
                     }
                 },
                 {GetDataMode.AlphaMeshure,
                     new List<RequestTaskItem>{
-                        new RequestTaskItem(ZyablikRequestAddress.AlphaView,1),
-                        new RequestTaskItem(ZyablikRequestAddress.Service,100),
-                        new RequestTaskItem(ZyablikRequestAddress.Intensimetr, 100)
+                        new RequestTaskItem(ZyablikRequestAddress.AlphaMeashure,1),
+                        new RequestTaskItem(ZyablikRequestAddress.UPIAccumulator,100),
+                        new RequestTaskItem(ZyablikRequestAddress.Spectr, 100)
                     }
                 },
                 {GetDataMode.NeutronMeshure,
                     new List<RequestTaskItem>{
-                        new RequestTaskItem(ZyablikRequestAddress.NeutronView,1),
-                        new RequestTaskItem(ZyablikRequestAddress.Service,100),
-                        new RequestTaskItem(ZyablikRequestAddress.Intensimetr, 100)
+                        new RequestTaskItem(ZyablikRequestAddress.NeutronMeashure,1),
+                        new RequestTaskItem(ZyablikRequestAddress.UPIAccumulator,100),
+                        new RequestTaskItem(ZyablikRequestAddress.Spectr, 100)
                     }
                 },
                 {GetDataMode.NoMeshure,
@@ -542,7 +542,7 @@ namespace Pult
             else
                 tsslComState.Text = translation.Table["writeDataError"];
 
-            if (device.BDType == BDType.Alpha || device.BDType == BDType.Beta)
+            if (device.BDType == BDType.BDZA_R5D || device.BDType == BDType.BDZB_R5D)
             {
                 device.SetAlphaBetaScreens();
             }
@@ -650,7 +650,7 @@ namespace Pult
                 {
                     switch (device.BDType)
                     {
-                        case BDType.BDKG_20:
+                        case BDType.Neutron:
                             {
                                 Mode = GetDataMode.NeutronMeshure;
                                 break;
@@ -660,17 +660,17 @@ namespace Pult
                                 Mode = GetDataMode.NoMeshure;
                                 break;
                             }
-                        case BDType.Gamma:
+                        case BDType.BDKG_R20D:
                             {
                                 Mode = GetDataMode.GamaMeshure;
                                 break;
                             }
-                        case BDType.Beta:
+                        case BDType.BDZB_R5D:
                             {
                                 Mode = GetDataMode.BetaMeshure;
                                 break;
                             }
-                        case BDType.Alpha:
+                        case BDType.BDZA_R5D:
                             {
                                 Mode = GetDataMode.AlphaMeshure;
                                 break;

@@ -296,7 +296,7 @@ namespace Pult
             }
             catch { }
 
-            if (dev.BDType == BDType.БДБГ04П_А || dev.BDType == BDType.БДБГ04П_АБГ)
+            if (dev.BDType == BDType.BDZA_R5D || dev.BDType == BDType.BDZB_R5D)
             {
                 lblThresholdMED = "Предупредительный КУ";
                 lblThreholdED = "Аварийный КУ";
@@ -318,7 +318,7 @@ namespace Pult
             PropertiesDict.Clear();
             switch (dev.BDType)
             {
-                case BDType.БДБГ04П: 
+                case BDType.BDKG_R20D: 
                     PropertiesDict.Add("headerMeshure", new PropertyHeader(headerMeshure));
                     PropertiesDict.Add("alarmMED", new PropertyFloat(lblThresholdMED, p.AlarmMED));
                     PropertiesDict.Add("alarmED", new PropertyFloat(lblThreholdED, p.AlarmED));
@@ -329,7 +329,7 @@ namespace Pult
                     PropertiesDict.Add("flSpectr", new PropertyBool(chbxDisplaySpectr, flDisplaySpectr));
                     PropertiesDict.Add("flDoza", new PropertyBool(chbxDisplayDoza, flDisplayDoza));
                     break;
-                case BDType.БДБГ04П_АБГ:
+                case BDType.BDZB_R5D:
                     PropertiesDict.Add("headerMeshure", new PropertyHeader(headerMeshure));
                     PropertiesDict.Add("alarmMED", new PropertyFloat(lblThreholdMEDBeta, dev.Alarms.Alarm1Beta));
                     PropertiesDict.Add("alarmED", new PropertyFloat(lblThreholdEDBeta, dev.Alarms.Alarm2Beta));
@@ -342,7 +342,7 @@ namespace Pult
                     PropertiesDict.Add("flSpectr", new PropertyBool(chbxDisplaySpectrBeta, flDisplaySpectrBeta));
                     PropertiesDict.Add("flDoza", new PropertyBool(chbxDisplayDozaBeta, flDisplayDozaBeta));
                     break;
-                case BDType.БДБГ04П_А:
+                case BDType.BDZA_R5D:
                     PropertiesDict.Add("headerMeshure", new PropertyHeader(headerMeshure));
                     PropertiesDict.Add("alarmMED", new PropertyFloat(lblThresholdMED, dev.Alarms.Alarm1Alpha));
                     PropertiesDict.Add("alarmED", new PropertyFloat(lblThreholdED, dev.Alarms.Alarm2Alpha));
@@ -352,9 +352,9 @@ namespace Pult
                     PropertiesDict.Add("flSeach", new PropertyBool(chbxDisplaySearchBeta, flDisplaySearchBeta));
                     PropertiesDict.Add("flSpectr", new PropertyBool(chbxDisplaySpectrBeta, flDisplaySpectrBeta));
                     break;
-                case BDType.БДБГ04П_Н:
+                case BDType.Neutron:
                     break;
-                case BDType.NotDefined:
+                case BDType.Other:
                     break;
                 case BDType.None:
                     break;
@@ -498,7 +498,7 @@ namespace Pult
             }
             catch { }
 
-            if (dev.BDType == BDType.БДБГ04П_А || dev.BDType == BDType.БДБГ04П_АБГ)
+            if (dev.BDType == BDType.BDZA_R5D || dev.BDType == BDType.BDZB_R5D)
             {
                 lblThresholdMED = "Предупредительный КУ";
                 lblThreholdED = "Аварийный КУ";
@@ -520,7 +520,7 @@ namespace Pult
             PropertiesDict.Clear();
             switch (dev.BDType)
             {
-                case BDType.БДБГ04П:
+                case BDType.BDKG_R20D:
                     PropertiesDict.Add("headerMeshure", new PropertyHeader(headerMeshure));
                     PropertiesDict.Add("alarmMED", new PropertyFloat(lblThresholdMED, p.AlarmMED));
                     PropertiesDict.Add("alarmED", new PropertyFloat(lblThreholdED, p.AlarmED));
@@ -531,7 +531,7 @@ namespace Pult
                     PropertiesDict.Add("flSpectr", new PropertyBool(chbxDisplaySpectr, flDisplaySpectr));
                     PropertiesDict.Add("flDoza", new PropertyBool(chbxDisplayDoza, flDisplayDoza));
                     break;
-                case BDType.БДБГ04П_АБГ:
+                case BDType.BDZB_R5D:
                     PropertiesDict.Add("headerMeshure", new PropertyHeader(headerMeshure));
                     PropertiesDict.Add("alarmMED", new PropertyFloat(lblThreholdMEDBeta, dev.Alarms.Alarm1Beta));
                     PropertiesDict.Add("alarmED", new PropertyFloat(lblThreholdEDBeta, dev.Alarms.Alarm2Beta));
@@ -544,7 +544,7 @@ namespace Pult
                     PropertiesDict.Add("flSpectr", new PropertyBool(chbxDisplaySpectrBeta, flDisplaySpectrBeta));
                     PropertiesDict.Add("flDoza", new PropertyBool(chbxDisplayDozaBeta, flDisplayDozaBeta));
                     break;
-                case BDType.БДБГ04П_А:
+                case BDType.BDZA_R5D:
                     PropertiesDict.Add("headerMeshure", new PropertyHeader(headerMeshure));
                     PropertiesDict.Add("alarmMED", new PropertyFloat(lblThresholdMED, dev.Alarms.Alarm1Alpha));
                     PropertiesDict.Add("alarmED", new PropertyFloat(lblThreholdED, dev.Alarms.Alarm2Alpha));
@@ -554,12 +554,12 @@ namespace Pult
                     PropertiesDict.Add("flSeach", new PropertyBool(chbxDisplaySearchBeta, flDisplaySearchBeta));
                     PropertiesDict.Add("flSpectr", new PropertyBool(chbxDisplaySpectrBeta, flDisplaySpectrBeta));
                     break;
-                case BDType.БДБГ04П_Н:
+                case BDType.Neutron:
                     PropertiesDict.Add("headerMeshure", new PropertyHeader(headerMeshure));
                     PropertiesDict.Add("alarm1Neutron", new PropertyFloat(lblThreholdMEDBeta, dev.Alarms.Alarm1Neutron));
                     PropertiesDict.Add("alarm2Neutron", new PropertyFloat(lblThreholdEDBeta, dev.Alarms.Alarm2Neutron));
                     break;
-                case BDType.NotDefined:
+                case BDType.Other:
                     break;
                 case BDType.None:
                     break;
@@ -964,12 +964,12 @@ namespace Pult
 
                 switch (dev.BDType)
                 {
-                    case BDType.БДБГ04П: dev.Settings.AlarmMED = alarm1; dev.Settings.AlarmED = alarm2; break;
-                    case BDType.БДБГ04П_АБГ: dev.Alarms.Alarm1Beta = alarm1; dev.Alarms.Alarm2Beta = alarm2;
+                    case BDType.BDKG_R20D: dev.Settings.AlarmMED = alarm1; dev.Settings.AlarmED = alarm2; break;
+                    case BDType.BDZB_R5D: dev.Alarms.Alarm1Beta = alarm1; dev.Alarms.Alarm2Beta = alarm2;
                         dev.Alarms.Alarm1Gamma = alarm1gamma; dev.Alarms.Alarm2Gamma = alarm2gamma; break;
-                    case BDType.БДБГ04П_А: dev.Alarms.Alarm1Alpha = alarm1; dev.Alarms.Alarm2Alpha = alarm2; break;
-                    case BDType.БДБГ04П_Н: dev.Alarms.Alarm1Neutron = alarm1neutron; dev.Alarms.Alarm2Neutron = alarm2neutron; break;
-                    case BDType.NotDefined: break;
+                    case BDType.BDZA_R5D: dev.Alarms.Alarm1Alpha = alarm1; dev.Alarms.Alarm2Alpha = alarm2; break;
+                    case BDType.Neutron: dev.Alarms.Alarm1Neutron = alarm1neutron; dev.Alarms.Alarm2Neutron = alarm2neutron; break;
+                    case BDType.Other: break;
                     case BDType.None: break;
                     default:
                         break;
