@@ -279,6 +279,7 @@ namespace ZyablikLib
 				Archive.ArchiveItemsCount = (int)dataPC.PtrEEPROM;
 				// Example: STATUS 0x41 sets both flags, while 0x01 sets only the memory flag.
 				flagMemoryFilled = (dataPC.STATUS & 0x01) != 0;
+				Archive.FlagArchiveMemoryFulled = flagMemoryFilled;
 				flagBDError = (dataPC.STATUS & 0x40) != 0;
 			}
 			catch (Exception exp)
