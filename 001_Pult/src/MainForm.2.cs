@@ -304,9 +304,10 @@ namespace Pult
                 sp.Handshake = Handshake.None;
                 sp.WriteTimeout = 200;
                 sp.ReadTimeout = 500;
-                sp.ReceivedBytesThreshold = 14;
 
                 sp.Open();
+                // Mono does not implement this setter, so it comes after Open.
+                sp.ReceivedBytesThreshold = 14;
             }
             catch (Exception ex)
             {
@@ -470,7 +471,7 @@ namespace Pult
                 });
                 foreach(ArchiveItem item in device.Archive.ArchiveList)
                 {
-                    DataExporter.WriteLineToDAF(sfd.FileName, $"{string.Join("  ", item.ToStringArray())}");
+                    DataExporter.WriteLineToDAF(sfd.FileName, $"{string.Join("  ", item.ToStringArray().Skip(1))}");
                 }
             }
         }

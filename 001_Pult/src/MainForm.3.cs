@@ -524,7 +524,7 @@ namespace Pult
             {
                 Log.Add(TypeOfAction.ProgrammAction, "Thread Read Archive Begin!");
                 Mode = GetDataMode.ArchiveMode;
-                for (int i = 0; i < count - 1;)
+                for (int i = 0; i < count;)
                 {
                     if (terminateThreads || !flagReadArchive || !device.IsEnabled)
                     {

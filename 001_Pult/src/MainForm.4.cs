@@ -538,6 +538,9 @@ namespace Pult
 
         private void DisplayUIDependOnBD()
         {
+            // Mono keeps showing the selected page when another is inserted before it, so the
+            // selection is cleared before the pages change.
+            tabControl1.SelectedIndex = -1;
             if (device != null && device.BDType == BDType.BDKG_R20D)
                 {
                     pbxBD.Image = imageListBlockDetections.Images[8];

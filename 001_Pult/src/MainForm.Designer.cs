@@ -38,7 +38,7 @@ namespace Pult
                 label.Font = new Font(label.Font.FontFamily, 12F, FontStyle.Bold);
                 return label;
             }
-            TabPage Page(string name, string text) => new TabPage(text) { Name = name, UseVisualStyleBackColor = true };
+            TabPage Page(string name, string text) => new TabPage(text) { Name = name, Size = new Size(992, 592), UseVisualStyleBackColor = true };
             Bitmap Blank(int size) => new Bitmap(size, size);
 
             // serial port, tool tips, image lists
@@ -108,7 +108,7 @@ namespace Pult
             this.pbxBatteryBD = Place(this.panel8, new PictureBox(), "pbxBatteryBD", 4, 8, 32, 32);
 
             // tabs
-            this.tabControl1 = new TabControl { Name = "tabControl1", Size = new Size(1000, 610), Dock = DockStyle.Fill };
+            this.tabControl1 = new TabControl { Name = "tabControl1", Size = new Size(1000, 618), Dock = DockStyle.Fill };
             this.tabPageMeshure = Page("tabPageMeshure", "Результаты измерений");
             this.tabPageSpectr = Page("tabPageSpectr", "Спектр");
             this.tabPageBetaMeashure = Page("tabPageBetaMeashure", "Результаты измерений");
