@@ -18,6 +18,7 @@ done
 "$root/stubs/native/build.sh"
 dotnet build "$root/Pult.slnx" -nologo -v q
 dotnet build "$root/stubs/device/DeviceStandIn.csproj" -nologo -v q
+install -D -m 755 "$root/stubs/scanner/scanner.sh" "$root/001_Pult/bin/Debug/net48/Scanner/Scanner.exe"
 
 mkdir -p "$run_dir/home/.mono"
 cat > "$run_dir/home/.mono/config" <<CONFIG

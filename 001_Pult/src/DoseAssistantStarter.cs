@@ -70,7 +70,7 @@ namespace Pult
                 }
                 if (iniFile.KeyExists(nameof(CurrentEXEChangesDate), section))
                 {
-                    CurrentEXEChangesDate = DateTime.Parse(iniFile.ReadINI(section, nameof(CurrentEXEChangesDate)));
+                    DateTime.TryParse(iniFile.ReadINI(section, nameof(CurrentEXEChangesDate)), out CurrentEXEChangesDate);
                 }
                 if (iniFile.KeyExists(nameof(PathToNewer), section))
                 {

@@ -84,9 +84,9 @@ namespace Pult
             string xmlFileName = string.Empty;
             switch (language)
             {
-                case EnabledLanguages.Russian: xmlFileName = @"languages\language_ru.xml"; break;
-                case EnabledLanguages.English: xmlFileName = @"languages\language_en.xml"; break;
-                default: xmlFileName = @"languages\language_ru.xml"; break;
+                case EnabledLanguages.Russian: xmlFileName = Path.Combine("languages", "language_ru.xml"); break;
+                case EnabledLanguages.English: xmlFileName = Path.Combine("languages", "language_en.xml"); break;
+                default: xmlFileName = Path.Combine("languages", "language_ru.xml"); break;
             }
             
             if (File.Exists(xmlFileName))

@@ -1,6 +1,6 @@
 /*
  * The program's user settings, kept by ApplicationSettingsBase in the user's config file; the
- * defaults stand here and in app.config.
+ * defaults stand here only (Mono saves an empty user.config when app.config repeats them).
  */
 namespace Pult.Properties
 {
