@@ -166,8 +166,7 @@ namespace Pult
                 data[0] = register;
                 Array.Copy(addByte, 0, data, 1, 3);
 
-                device.SetData(PackageType.Request, DataType.Comand, data);
-                return true;
+                return device.SetData(PackageType.Request, DataType.Comand, data);
                 
             }
             catch(Exception exc)
