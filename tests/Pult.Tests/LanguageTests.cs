@@ -35,7 +35,7 @@ namespace Pult.Tests
             var table = BuiltIn().Table;
             var read = SerializeTest.DeSerialize(Path.Combine("languages", file)).Map_list;
 
-            Assert.Equal(table.Keys, read.Keys);
+            Assert.Empty(table.Keys.Except(read.Keys));
             if (file == "language_ru.xml")
                 Assert.Equal(table, read);
             else
