@@ -171,7 +171,7 @@ namespace Pult
             this.lblBetaFluenceValue = Place(this.panel5, new Label(), "lblBetaFluenceValue", 240, 154, 200, 20, "-");
             this.lblBetaSurfActivity = Place(this.panel5, new Label(), "lblBetaSurfActivity", 60, 184, 180, 20, "Поверхностная активность:");
             this.lblBetaSurfActivityValue = Place(this.panel5, new Label(), "lblBetaSurfActivityValue", 240, 184, 200, 20, "-");
-            this.panel6 = Place(this.tabPageBetaMeashure, new Panel(), "panel6", 10, 270, 480, 200);
+            this.panel6 = Place(this.tabPageBetaMeashure, new Panel(), "panel6", 500, 10, 480, 250);
             this.pictureBox3 = Place(this.panel6, new PictureBox(), "pictureBox3", 0, 0, 48, 48);
             this.lblTitleGamma = Place(this.panel6, new Label(), "lblTitleGamma", 60, 4, 400, 20, "Гамма");
             this.lblMaedGamma = Place(this.panel6, new Label(), "lblMaedGamma", 60, 34, 180, 20, "МАЭД:");
@@ -181,9 +181,9 @@ namespace Pult
             this.lblGammaMidRate = Place(this.panel6, new Label(), "lblGammaMidRate", 240, 94, 200, 20, "-");
             this.lblSecRateGamma = Place(this.panel6, new Label(), "lblSecRateGamma", 60, 124, 180, 20, "Мгновенная скорость:");
             this.lblGammaInstantRate = Place(this.panel6, new Label(), "lblGammaInstantRate", 240, 124, 200, 20, "-");
-            this.pbxBetaIntensimeter = Place(this.tabPageBetaMeashure, new PictureBox(), "pbxBetaIntensimeter", 520, 10, 400, 400);
+            this.pbxBetaIntensimeter = Place(this.tabPageBetaMeashure, new PictureBox(), "pbxBetaIntensimeter", 10, 280, 650, 180);
             this.pbxBetaIntensimeter.Paint += this.pbxBetaIntensimeter_Paint;
-            this.lblIntensimetrValue = ValueLabel(this.tabPageBetaMeashure, new Label(), "lblIntensimetrValue", 620, 420);
+            this.lblIntensimetrValue = ValueLabel(this.tabPageBetaMeashure, new Label(), "lblIntensimetrValue", 680, 340);
 
             // alpha
             this.panel3 = Place(this.tabPageAlphaMeashure, new Panel(), "panel3", 10, 10, 480, 250);
@@ -200,7 +200,7 @@ namespace Pult
             this.lblFluenceAlphaValue = Place(this.panel3, new Label(), "lblFluenceAlphaValue", 240, 154, 200, 20, "-");
             this.lblActivityAlpha = Place(this.panel3, new Label(), "lblActivityAlpha", 60, 184, 180, 20, "Поверхностная активность:");
             this.lblActivityAlphaValue = Place(this.panel3, new Label(), "lblActivityAlphaValue", 240, 184, 200, 20, "-");
-            this.pbxAlphaIntensimeter = Place(this.tabPageAlphaMeashure, new PictureBox(), "pbxAlphaIntensimeter", 520, 10, 400, 400);
+            this.pbxAlphaIntensimeter = Place(this.tabPageAlphaMeashure, new PictureBox(), "pbxAlphaIntensimeter", 10, 280, 650, 180);
             this.pbxAlphaIntensimeter.Paint += this.pbxAlphaIntensimeter_Paint;
 
             // neutron: value above the chart made by InitialZoomableChartNeutron
