@@ -1,6 +1,7 @@
 // Stand-in for System.Windows.Forms.DataVisualization, written for this project because Mono's own
 // copy of that assembly throws NotImplementedException on ChartAreas.Add.
-// This file: ChartArea (plot rectangle with an X and a Y axis and its look) and its collection.
+// This file: ChartArea (plot rectangle with an X and a Y axis and its look), its collection and
+// the collection type shared by areas, series and legends.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
@@ -84,55 +85,65 @@ namespace System.Windows.Forms.DataVisualization.Charting
         }
     }
 
-    /// <summary>The chart areas of a chart, also found by name.</summary>
-    public class ChartAreaCollection : Collection<ChartArea>
+    /// <summary>The named elements (areas, series, legends) of a chart, also found by name.</summary>
+    public class ChartNamedElementCollection<T> : Collection<T> where T : class
     {
         private readonly Chart owner;
+        private readonly Func<T, string> nameOf;
+        private readonly Action<T, Chart> setChart;
 
-        internal ChartAreaCollection(Chart owner)
+        internal ChartNamedElementCollection(Chart owner, Func<T, string> nameOf, Action<T, Chart> setChart)
         {
             this.owner = owner;
+            this.nameOf = nameOf;
+            this.setChart = setChart;
         }
 
-        public ChartArea this[string name]
+        /// <summary>The element with this name; throws ArgumentException when there is none.</summary>
+        public T this[string name]
         {
             get
             {
-                foreach (var a in this)
-                    if (a.Name == name) return a;
-                throw new ArgumentException("ChartArea '" + name + "' not found.");
+                foreach (var e in this)
+                    if (nameOf(e) == name) return e;
+                throw new ArgumentException(typeof(T).Name + " '" + name + "' not found.");
             }
         }
 
-        protected override void InsertItem(int index, ChartArea item)
+        protected override void InsertItem(int index, T item)
         {
             if (item == null) throw new ArgumentNullException(nameof(item));
-            item.Chart = owner;
+            setChart(item, owner);
             base.InsertItem(index, item);
             owner.Changed();
         }
 
-        protected override void SetItem(int index, ChartArea item)
+        protected override void SetItem(int index, T item)
         {
             if (item == null) throw new ArgumentNullException(nameof(item));
-            this[index].Chart = null;
-            item.Chart = owner;
+            setChart(this[index], null);
+            setChart(item, owner);
             base.SetItem(index, item);
             owner.Changed();
         }
 
         protected override void RemoveItem(int index)
         {
-            this[index].Chart = null;
+            setChart(this[index], null);
             base.RemoveItem(index);
             owner.Changed();
         }
 
         protected override void ClearItems()
         {
-            foreach (var a in this) a.Chart = null;
+            foreach (var e in this) setChart(e, null);
             base.ClearItems();
             owner.Changed();
         }
+    }
+
+    public class ChartAreaCollection : ChartNamedElementCollection<ChartArea>
+    {
+        internal ChartAreaCollection(Chart owner) : base(owner, a => a.Name, (a, c) => a.Chart = c) { }
     }
 }

@@ -40,53 +40,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public ElementPosition Position { get; } = new ElementPosition();
     }
 
-    /// <summary>The legends of a chart, also found by name.</summary>
-    public class LegendCollection : Collection<Legend>
+    public class LegendCollection : ChartNamedElementCollection<Legend>
     {
-        private readonly Chart owner;
-
-        internal LegendCollection(Chart owner)
-        {
-            this.owner = owner;
-        }
-
-        public Legend this[string name]
-        {
-            get
-            {
-                foreach (var l in this)
-                    if (l.Name == name) return l;
-                throw new ArgumentException("Legend '" + name + "' not found.");
-            }
-        }
-
-        protected override void InsertItem(int index, Legend item)
-        {
-            if (item == null) throw new ArgumentNullException(nameof(item));
-            item.Chart = owner;
-            base.InsertItem(index, item);
-            owner.Changed();
-        }
-
-        protected override void SetItem(int index, Legend item)
-        {
-            if (item == null) throw new ArgumentNullException(nameof(item));
-            item.Chart = owner;
-            base.SetItem(index, item);
-            owner.Changed();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
-            owner.Changed();
-        }
-
-        protected override void ClearItems()
-        {
-            base.ClearItems();
-            owner.Changed();
-        }
+        internal LegendCollection(Chart owner) : base(owner, l => l.Name, (l, c) => l.Chart = c) { }
     }
 
     /// <summary>One entry of a legend, as reported by a hit test.</summary>

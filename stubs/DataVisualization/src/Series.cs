@@ -202,56 +202,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
         internal string DisplayedLegendText => string.IsNullOrEmpty(LegendText) ? Name : LegendText;
     }
 
-    /// <summary>The series of a chart, also found by name.</summary>
-    public class SeriesCollection : Collection<Series>
+    public class SeriesCollection : ChartNamedElementCollection<Series>
     {
-        private readonly Chart owner;
-
-        internal SeriesCollection(Chart owner)
-        {
-            this.owner = owner;
-        }
-
-        /// <summary>The series with this name; throws ArgumentException when there is none.</summary>
-        public Series this[string name]
-        {
-            get
-            {
-                foreach (var s in this)
-                    if (s.Name == name) return s;
-                throw new ArgumentException("Series '" + name + "' not found.");
-            }
-        }
-
-        protected override void InsertItem(int index, Series item)
-        {
-            if (item == null) throw new ArgumentNullException(nameof(item));
-            item.Chart = owner;
-            base.InsertItem(index, item);
-            owner.Changed();
-        }
-
-        protected override void SetItem(int index, Series item)
-        {
-            if (item == null) throw new ArgumentNullException(nameof(item));
-            this[index].Chart = null;
-            item.Chart = owner;
-            base.SetItem(index, item);
-            owner.Changed();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Chart = null;
-            base.RemoveItem(index);
-            owner.Changed();
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (var s in this) s.Chart = null;
-            base.ClearItems();
-            owner.Changed();
-        }
+        internal SeriesCollection(Chart owner) : base(owner, s => s.Name, (s, c) => s.Chart = c) { }
     }
 }
