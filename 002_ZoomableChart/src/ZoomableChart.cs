@@ -352,7 +352,7 @@ namespace ZoomableChart
         {
             if (val == 0) val = 0.00001;
             Series[seriesIndex].Points.AddY(val);
-            if (ChartAreas[ChartAreas.Count - 1].AxisY.Minimum < 0.0001 || ChartAreas[ChartAreas.Count - 1].AxisY.Minimum > val)
+            if (ChartAreas[ChartAreas.Count - 1].AxisY.Minimum <= 0 || ChartAreas[ChartAreas.Count - 1].AxisY.Minimum > val)
             {
                 ChartAreas[ChartAreas.Count - 1].AxisY.Minimum = val;
             }
@@ -361,7 +361,7 @@ namespace ZoomableChart
         public void AddXYValue(float dac, double val, int seriesIndex = 0)
         {
             Series[seriesIndex].Points.AddXY(dac, val);
-            if (ChartAreas[ChartAreas.Count - 1].AxisY.Minimum < 0.0001 || ChartAreas[ChartAreas.Count - 1].AxisY.Minimum > val)
+            if (ChartAreas[ChartAreas.Count - 1].AxisY.Minimum <= 0 || ChartAreas[ChartAreas.Count - 1].AxisY.Minimum > val)
             {
                 ChartAreas[ChartAreas.Count - 1].AxisY.Minimum = val;
             }

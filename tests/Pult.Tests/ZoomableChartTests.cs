@@ -41,6 +41,17 @@ namespace Pult.Tests
         }
 
         [Fact]
+        public void AddYValue_LowersTheYMinimumOnlyForALowerValue()
+        {
+            var chart = new ZoomableChart.ZoomableChart();
+
+            chart.AddYValue(0);
+            chart.AddYValue(5);
+
+            Assert.Equal(0.00001, chart.ChartAreas[0].AxisY.Minimum);
+        }
+
+        [Fact]
         public void LogScaleMenuItem_TogglesTheLogarithmicYAxis()
         {
             var chart = new ZoomableChart.ZoomableChart();
