@@ -118,7 +118,7 @@ namespace ZyablikLib
         {
             var sb = new StringBuilder();
 
-            sb.Append(string.Format("{0}:  Value: {1}; Lat: {2:F4}; Lon: {3:F4}; {4}", this.DateTime.ToString("dd.MM.yyyy hh:mm:ss"), this.Value, this.Latitude, this.Longitude, Environment.NewLine));
+            sb.Append(string.Format("{0}:  Value: {1}; Lat: {2:F4}; Lon: {3:F4}; {4}", this.DateTime.ToString("dd.MM.yyyy HH:mm:ss"), this.Value, this.Latitude, this.Longitude, Environment.NewLine));
             File.AppendAllText("archivelog.txt", sb.ToString());
             sb.Clear();            
         }

@@ -645,6 +645,7 @@ namespace ZyablikLib
 			{
 				List<object> inData = Get(DataType.RD_PULT_FULL, (int)Registers.REG_GET_ALPHABETAALARMS);
 				Alarms = Alarms.Parse(inData);
+				result = true;
 				if (LogAction != null)
 					LogAction($"Received Alpha-Beta Alarms {bdType}");
 			}
