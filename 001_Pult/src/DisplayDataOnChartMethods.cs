@@ -43,14 +43,14 @@ namespace Pult
 
                 if (chart.Series[seriesId].Points.Count > 2)
                 {
-                    if (chart.Series[seriesId].Points[chart.Series[seriesId].Points.Count - 2].YValues[0] < alarm &&
+                    if (chart.Series[seriesId].Points[chart.Series[seriesId].Points.Count - 1].YValues[0] < alarm &&
                         value > alarm ||
-                        chart.Series[seriesId].Points[chart.Series[seriesId].Points.Count - 2].YValues[0] > alarm &&
+                        chart.Series[seriesId].Points[chart.Series[seriesId].Points.Count - 1].YValues[0] > alarm &&
                         value < alarm)
                     {
                         DataPoint dt = new DataPoint(0, alarm);
                         dt.AxisLabel = datetime.ToString("HH:mm:ss");
-                        dt.Color = chart.Series[seriesId].Points[chart.Series[seriesId].Points.Count - 2].Color;
+                        dt.Color = chart.Series[seriesId].Points[chart.Series[seriesId].Points.Count - 1].Color;
 
                         chart.Series[seriesId].Points.Add(dt);
                     }

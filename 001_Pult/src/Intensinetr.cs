@@ -108,7 +108,7 @@ namespace Pult
                 g.DrawPath(borderPen, border_path);
 
                 //градиентная дорожка
-                int tempX = (int)x;
+                int tempX = (int)x - X0;
 
                 // Clamps the bar width to 3..550 (X_MAX - X0), so the gradient rectangle never has
                 // zero or negative width and values beyond VAL_MAX stop at full length.
@@ -161,7 +161,7 @@ namespace Pult
                 g.DrawPath(borderPen, border_path);
 
                 //градиентная дорожка
-                int tempX = (int)x;
+                int tempX = (int)x - X0;
 
                 if (tempX <= 3)
                 { tempX = 3; }

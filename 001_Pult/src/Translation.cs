@@ -68,7 +68,7 @@ namespace Pult
                     Properties.Settings.Default.LanguageId = 1;
 
 
-                SetLanguage(EnabledLanguages.English);
+                SetLanguage((EnabledLanguages)Properties.Settings.Default.LanguageId);
 
                 Properties.Settings.Default.IsFirstStart = false;
                 Properties.Settings.Default.Save();

@@ -19,7 +19,7 @@ namespace Pult
         {
             Item item = new Item();
 
-            XmlSerializer serializer = new XmlSerializer(typeof(KeyValuePair<A, B>));
+            XmlSerializer serializer = new XmlSerializer(typeof(Item));
             FileStream fs = File.Create(fileName);
             serializer.Serialize(fs, item);
             (fs as IDisposable).Dispose();

@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Pult;
 using Xunit;
 
@@ -25,6 +27,41 @@ namespace Pult.Tests
             Assert.Equal("Dose Assistant", Translation.TableRef["MainForm"]);
             translation.SetLanguage(EnabledLanguages.Russian);
             Assert.Equal("Доза Ассистент", Translation.TableRef["MainForm"]);
+        }
+
+        [Fact]
+        public void FirstStart_FollowsARussianSystemCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("ru-RU");
+            try
+            {
+                Pult.Properties.Settings.Default.IsFirstStart = true;
+                Translation translation = new Translation();
+
+                Assert.Equal(EnabledLanguages.Russian, translation.Language);
+                Assert.Equal("Доза Ассистент", Translation.TableRef["MainForm"]);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = culture;
+            }
+        }
+
+        [Fact]
+        public void XmlDictionarySerializer_WritesTheFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            XmlDictionarySerializer<string, string>.fileName = file;
+            try
+            {
+                XmlDictionarySerializer<string, string>.WriteXML();
+                Assert.StartsWith("<?xml", File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Theory]
