@@ -84,7 +84,7 @@ namespace Pult
                 {
                     lvi.BackColor = Color.FromArgb(230, 240, 245);
                 }
-                lvi.SubItems.Add(a.DateTime.ToString("hh:mm:ss"));
+                lvi.SubItems.Add(a.DateTime.ToString("HH:mm:ss"));
 
                 // Coordinates are shown only for fixes marked Valid, with five decimals each.
                 var gpsString = "Not Valid";

@@ -340,9 +340,9 @@ namespace Pult
                             objectProvider.Start(area, z, mapControl.MapProvider,
                                 mapControl.Manager.Mode == AccessMode.CacheOnly ? 0 : 100, mapControl.Manager.Mode == AccessMode.CacheOnly ? 0 : 1);
                         }
-                        catch
+                        catch (Exception ex)
                         {
-
+                            MessageBox.Show(ex.Message);
                         }
                     }
                 }

@@ -172,8 +172,11 @@ namespace Pult
                     else
                     {
                         Stop();
+                        stmItemAuto.Enabled = true;
                     }
                 }));
+                if (!flagDeviceInitialized)
+                    return;
 
                 int radioChannelNumber = -1;
                 try
@@ -244,10 +247,12 @@ namespace Pult
 
                             if (MBS2.Find(out diBusAddress, sp))
                             {
-                                mBS2 = new MBS2(serialPort);
+                                mBS2 = new MBS2(sp);
                                 mBS2.DiBusAddress = diBusAddress;
                                 
+                                sp.Open();
                                 radioChannelNumber = mBS2.GetRadioChannelNumber();
+                                sp.Close();
 
                                 break;
                             }

@@ -91,7 +91,7 @@ namespace Pult
                 serialPort.Open();
             }
 
-            if ((threadRequest == null || threadRequest.ThreadState == System.Threading.ThreadState.Stopped))
+            if ((threadRequest == null || threadRequest.ThreadState.HasFlag(System.Threading.ThreadState.Stopped)))
             {
                 threadRequest = new Thread(() =>
                 {
@@ -110,7 +110,7 @@ namespace Pult
                         operationNumber++;
 
                         if (device.IsEnabled == false)
-                            Stop();
+                            this.Invoke((MethodInvoker)Stop);
                     }
                 })
                 {
@@ -312,7 +312,7 @@ namespace Pult
                 }
                 if (timeCollect != new DateTime(0))
                 {
-                    lblCollectTimeValue.Text = (timeCollect.Hour > 0) ? string.Format("{0:%H} {1} {0:%m} {2}", timeCollect, translation.Table["hours"], translation.Table["min"])
+                    lblCollectTimeValue.Text = (timeCollect.Ticks >= TimeSpan.TicksPerHour) ? string.Format("{3} {1} {0:%m} {2}", timeCollect, translation.Table["hours"], translation.Table["min"], timeCollect.Ticks / TimeSpan.TicksPerHour)
                                                                       : string.Format("{0:%m} {1}", timeCollect, translation.Table["min"]);
                 }
             }

@@ -575,10 +575,10 @@ namespace Pult
                             message.SourceAddress = new byte[] { 0x01, 0x01, 0x01 };
                             message.PackageType = PackageType.Request;
                             message.DataType = DataType.RequestResponse;
-                            message.DataArray = new byte[] { 0xFE, (byte)(device.Settings.PultRadioChannel - 5) };
+                            message.DataArray = new byte[] { 0xFE, num };
                             if (device.Set(message.GetMessageByteArray()))
                             {
-                                Log.Add(TypeOfAction.ProgrammAction, "Set MBS3 = " + (device.Settings.PultRadioChannel - 5));// для отладки
+                                Log.Add(TypeOfAction.ProgrammAction, "Set MBS3 = " + num);// для отладки
                                 if (mBS2.WriteRadioChannelNum(device.Settings.PultRadioChannel))
                                 {
                                     Log.Add(TypeOfAction.ProgrammAction, "Set MBS2 = " + device.Settings.PultRadioChannel);  // для отладки
@@ -593,6 +593,7 @@ namespace Pult
                 catch (Exception ex)
                 {
                     Log.Add(TypeOfAction.Exception, ex.Message);
+                    tsslComState.Text = translation.Table["writeDataError"];
                 }
 
             }

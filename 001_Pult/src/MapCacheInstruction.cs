@@ -13,7 +13,7 @@ namespace Pult
         public string HeaderText
         {
             get { return headertext; }
-            set { headertext = value; }
+            set { headertext = value; this.Text = value; }
         }
         private string headertext = "Select Area";
 
