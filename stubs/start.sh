@@ -18,7 +18,7 @@ done
 "$root/stubs/native/build.sh"
 dotnet build "$root/Pult.slnx" -nologo -v q
 dotnet build "$root/stubs/device/DeviceStandIn.csproj" -nologo -v q
-install -D -m 755 "$root/stubs/scanner/scanner.sh" "$root/001_Pult/bin/Debug/net48/Scanner/Scanner.exe"
+install -D -m 755 "$root/stubs/scanner/scanner.sh" "$root/Pult/bin/Debug/net48/Scanner/Scanner.exe"
 
 mkdir -p "$run_dir/home/.mono"
 cat > "$run_dir/home/.mono/config" <<CONFIG
@@ -54,7 +54,7 @@ pids+=($!)
 xvfb=()
 [ -z "${DISPLAY:-}" ] && xvfb=(xvfb-run -a)
 
-cd "$root/001_Pult/bin/Debug/net48"
+cd "$root/Pult/bin/Debug/net48"
 HOME="$run_dir/home" MONO_IOMAP=all BEEP_LOG="$run_dir/beep.log" \
 LD_PRELOAD="$root/stubs/native/bin/libptyserial.so" \
     "$root/stubs/hide-ttyS.sh" "${xvfb[@]}" mono Pult.exe

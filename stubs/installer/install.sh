@@ -1,5 +1,5 @@
 #!/bin/bash
-# Installer example for 004_InstallDriverLib: does the Windows installer host's part on this
+# Installer example for InstallDriverLib: does the Windows installer host's part on this
 # machine (Mono's installutil cannot run installers).
 #   stubs/installer/install.sh [--no-driver]
 # Builds the solution and lays out an installed program in $PULT_INSTALL_DIR (default
@@ -17,12 +17,12 @@ set -euo pipefail
 root=$(cd "$(dirname "$0")/../.." && pwd)
 here="$root/stubs/installer"
 dir=${PULT_INSTALL_DIR:-/tmp/pult-install}
-out="$root/001_Pult/bin/Debug/net48"
+out="$root/Pult/bin/Debug/net48"
 
 dotnet build "$root/Pult.slnx" -nologo -v q
 mkdir -p "$dir/home"
 rm -rf "$dir/drivers" "$dir/cmd.log" "$dir/driver.log"
-cp "$out"/*.dll "$out"/*.exe "$out"/*.config "$root/004_InstallDriverLib/bin/Debug/net48/InstallDriverLib.dll" "$dir/"
+cp "$out"/*.dll "$out"/*.exe "$out"/*.config "$root/InstallDriverLib/bin/Debug/net48/InstallDriverLib.dll" "$dir/"
 cp -r "$out/languages" "$dir/"
 if [ "${1:-}" != "--no-driver" ]; then
     mkdir -p "$dir/drivers"
