@@ -248,7 +248,7 @@ namespace Pult
             this.btnExport = Place(this.tabPageArchive, new Button { Image = Properties.Resources.export_icon }, "btnExport", 90, 6, 36, 32);
             this.btnExport.Click += this.btnExport_Click;
             this.btnImportArchive = Place(this.tabPageArchive, new Button { Image = Properties.Resources.import_icon }, "btnImportArchive", 132, 6, 36, 32);
-            this.btnImportArchive.Click += this.btnExportArchive_Click;
+            this.btnImportArchive.Click += this.btnImportArchive_Click;
             this.lblArchiveView = Place(this.tabPageArchive, new Label { TextAlign = ContentAlignment.MiddleRight }, "lblArchiveView", 600, 12, 200, 20, "Вид:");
             this.rbtnTableView = Place(this.tabPageArchive, new RadioButton { Appearance = Appearance.Button, Checked = true, Image = Properties.Resources.list_24 }, "rbtnTableView", 810, 6, 36, 32);
             this.rbtnChartView = Place(this.tabPageArchive, new RadioButton { Appearance = Appearance.Button, Image = Properties.Resources.chart_24 }, "rbtnChartView", 852, 6, 36, 32);

@@ -481,7 +481,7 @@ namespace Pult
             }
         }
 
-        private void btnExportArchive_Click(object sender, EventArgs e)
+        private void btnImportArchive_Click(object sender, EventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Filter = "All Archive Types|*.csv;*.daf|CSV Files|*.csv|DAF Files|*.daf";
