@@ -100,19 +100,19 @@ namespace InstallDriverLib
 				cmd.StartInfo.FileName = "cmd.exe";
 
 					string driverPackagePath = driverFolderPath + "\\" + "CP210xVCPInstaller_x86.exe";
-					string slash = @"""" + driverPackagePath + @"""";
+					string quotedPath = @"""" + driverPackagePath + @"""";
 
 
 				if (Environment.Is64BitOperatingSystem)
 				{
 					driverPackagePath = driverFolderPath + "\\" + "CP210xVCPInstaller_x64.exe";
-					slash = @"""" + driverPackagePath + @"""";
+					quotedPath = @"""" + driverPackagePath + @"""";
 				};
 
 
 				if (System.IO.File.Exists(driverPackagePath))
 				{
-					cmd.StartInfo.Arguments = @"/c " + slash;
+					cmd.StartInfo.Arguments = @"/c " + quotedPath;
 					cmd.Start();
 					cmd.WaitForExit();
 					cmd.Dispose();

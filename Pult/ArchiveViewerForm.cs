@@ -57,7 +57,7 @@ namespace Pult
 
             foreach (var gr in archive.GroupBy(a => new { a.ValueType, a.DateTime.Date }).Select(gr => new { Type = gr.Key.ValueType, gr.Key.Date, Count = gr.Count() }))
             {
-                var groupHeader = $"{gr.Type} - {gr.Date.ToString("dd MMM yyyy")}";
+                var groupKey = $"{gr.Type} - {gr.Date.ToString("dd MMM yyyy")}";
                 // The query is deferred, so Last, First and Average each run the filter and sort
                 // again.
                 var ArchOnDay = archive.Where(s => s.DateTime.Date == gr.Date && s.ValueType == gr.Type).OrderByDescending(s => s.Value).Select(s => s.Value);
@@ -71,7 +71,7 @@ namespace Pult
                                  $" ({gr.Count} измерений, Минимальное {minValue.ToString("F2").Replace(",", ".")}, Максимальное {maxValue.ToString("F2").Replace(",", ".")}, Среднее {avarageValue.ToString("F2").Replace(",", ".")})";
                 // The key uses the enum's ToString and a dd MMM yyyy date, while the header shows
                 // the description text; the row lookup below must rebuild this exact key.
-                lv.Groups.Add(groupHeader, infoHeader);
+                lv.Groups.Add(groupKey, infoHeader);
             }
 
             int rowcounter = 0;
@@ -131,7 +131,7 @@ namespace Pult
                      .Select(gr => new { Type = gr.Key.ValueType, gr.Key.Date, Count = gr.Count() });
                 foreach (var gr in groupsByDate)
                 {
-                    var groupHeader = $"{gr.Type} - {gr.Date.ToString("dd MMM yyyy")}";
+                    var groupKey = $"{gr.Type} - {gr.Date.ToString("dd MMM yyyy")}";
                     // The time ordering does not change the statistics, since Min, Max and Average
                     // scan the whole sequence.
                     var ArchOnDay = archive.Where(s => s.DateTime.Date == gr.Date && s.ValueType == gr.Type).OrderByDescending(s => s.DateTime).Select(s => s.Value);
@@ -170,7 +170,7 @@ namespace Pult
                                         + $"{maxValue.ToString("F3").Replace(",", ".")} {strMaxValue}"
                                      + $", "
                                         + $"{avarageValue.ToString("F3").Replace(",", ".")} {strAvarage})";
-                    lv.Groups.Add(groupHeader, infoHeader);
+                    lv.Groups.Add(groupKey, infoHeader);
                 }
                 int rowcounter = 0;
                 // Walking the index from Count - 1 down to 0 adds rows in reverse list order;

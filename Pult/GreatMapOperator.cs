@@ -123,9 +123,9 @@ namespace Pult
             // The ids of these two overlays are the keys GetOverlay searches for; renaming either
             // one breaks ClearMarkers, AddMarker and both download methods.
             GMapOverlay markersOverlay = new GMapOverlay("marker"); //слой для маркеров
-            GMapOverlay routesOverlay = new GMapOverlay("mapCacheOverlay");//слой для каких-то форм
+            GMapOverlay mapCacheOverlay = new GMapOverlay("mapCacheOverlay");//слой для каких-то форм
             mapControl.Overlays.Add(markersOverlay);
-            mapControl.Overlays.Add(routesOverlay);
+            mapControl.Overlays.Add(mapCacheOverlay);
         }
 
         public void SetMapProvider(GMapProvider gmapProvider)

@@ -618,8 +618,8 @@ namespace Pult
                         marker = GMarkerGoogleType.red_small;
                     }
 
-                    string date = string.Format("{0} {1}", Helper.GetDescription(value.ValueType), value.Value.ToString("F3"));
-                    gmappOperator.AddMarker(new PointLatLng(value.Latitude, value.Longitude), date, marker);
+                    string markerHeader = string.Format("{0} {1}", Helper.GetDescription(value.ValueType), value.Value.ToString("F3"));
+                    gmappOperator.AddMarker(new PointLatLng(value.Latitude, value.Longitude), markerHeader, marker);
 
                 }
             }
