@@ -485,14 +485,14 @@ namespace Pult
                 {
                     Log.Add(TypeOfAction.UserAction, "Set REG_AM1_ADR = " + propertiesSet.PropertiesDict["ucDibusAdrrAM1"].ReturnValue());
                     string DiBusAddress = Converter.ByteArrayToString(((byte[])propertiesSet.PropertiesDict["ucDibusAdrrAM1"].ReturnValue()));
-                    WriteDiBusAddress(19, DiBusAddress);
+                    WriteDiBusAddress((byte)Registers.REG_AM1_ADR, DiBusAddress);
                     isAnyValueChanged = true;
                 }
                 if (propertiesSet.PropertiesDict["ucDibusAdrrAM2"].IsChanged)
                 {
                     Log.Add(TypeOfAction.UserAction, "Set REG_AM2_ADR = " +  propertiesSet.PropertiesDict["ucDibusAdrrAM2"].ReturnValue());
                     string DiBusAddress = Converter.ByteArrayToString(((byte[])propertiesSet.PropertiesDict["ucDibusAdrrAM2"].ReturnValue()));
-                    WriteDiBusAddress(24, DiBusAddress);
+                    WriteDiBusAddress((byte)Registers.REG_AM2_ADR, DiBusAddress);
                     isAnyValueChanged = true;
                 }
                 if (propertiesSet.PropertiesDict["ucDibusAdrr"].IsChanged)
@@ -502,7 +502,7 @@ namespace Pult
                     string DiBusAddress = Converter.ByteArrayToString(newPultAddress);
 
 
-                    if (WriteDiBusAddress(10, DiBusAddress))
+                    if (WriteDiBusAddress((byte)Registers.REG_PULT_ADR, DiBusAddress))
                     {
                         device.PultDiBusAddress = newPultAddress;
                         isAnyValueChanged = true;

@@ -43,11 +43,11 @@ namespace Pult
 
                 if (res == DialogResult.OK)
                 {
-                    Properties.Settings.Default.LanguageId = 0;
+                    Properties.Settings.Default.LanguageId = (int)EnabledLanguages.Russian;
                 }
                 else
                 {
-                    Properties.Settings.Default.LanguageId = 1;
+                    Properties.Settings.Default.LanguageId = (int)EnabledLanguages.English;
                 }
 
                 Properties.Settings.Default.IsFirstStart = false;
@@ -63,9 +63,9 @@ namespace Pult
             if (Properties.Settings.Default.IsFirstStart)
             {
                 if (System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "ru")
-                    Properties.Settings.Default.LanguageId = 0;
+                    Properties.Settings.Default.LanguageId = (int)EnabledLanguages.Russian;
                 else
-                    Properties.Settings.Default.LanguageId = 1;
+                    Properties.Settings.Default.LanguageId = (int)EnabledLanguages.English;
 
 
                 SetLanguage((EnabledLanguages)Properties.Settings.Default.LanguageId);

@@ -8,7 +8,7 @@ namespace ZoomableChart
 {
     public class ZoomableChart : Chart
     {   
-        protected internal AxisScaleMode axisScaleMode = 0;
+        protected internal AxisScaleMode axisScaleMode = AxisScaleMode.Normal;
         protected Legend legend = new Legend();
         protected float ZoomCoefficient = 5;
         private float zoomHighStep = 20;

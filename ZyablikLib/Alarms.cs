@@ -1,3 +1,4 @@
+using DiBusLib;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -48,16 +49,16 @@ namespace ZyablikLib
 
             arr[0] = 34;
             arr[1] = 10;
-            arr[2] = 25;
-            arr[3] = 25;
-            arr[4] = 25;
-            arr[5] = 25;
-            arr[6] = 25;
-            arr[7] = 25;
-            arr[8] = 25;
-            arr[9] = 25;
-            arr[10] = 25;
-            arr[11] = 25;
+            arr[2] = DiBusProvider.TypeFloat;
+            arr[3] = DiBusProvider.TypeFloat;
+            arr[4] = DiBusProvider.TypeFloat;
+            arr[5] = DiBusProvider.TypeFloat;
+            arr[6] = DiBusProvider.TypeFloat;
+            arr[7] = DiBusProvider.TypeFloat;
+            arr[8] = DiBusProvider.TypeFloat;
+            arr[9] = DiBusProvider.TypeFloat;
+            arr[10] = DiBusProvider.TypeFloat;
+            arr[11] = DiBusProvider.TypeFloat;
 
             byte[] Alarm1AlphaArr = BitConverter.GetBytes(Alarm1Alpha);
             byte[] Alarm2AlphaArr = BitConverter.GetBytes(Alarm2Alpha);

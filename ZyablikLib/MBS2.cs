@@ -109,7 +109,7 @@ namespace ZyablikLib
             dataToSend.DataType = DataType.ResetInfo;
 
             // Заполним массив данных, которые будут отправлены. на 6-е место записывается новый канал, остальные параметры
-            dataToSend.DataArray = new byte[] { 00, 0x04, 0x01, 0x01, 0x01, 0x01, 0x05, 0x0A, 0x00, 0x03 };
+            dataToSend.DataArray = new byte[] { 00, 0x04, DiBusProvider.TypeByte, DiBusProvider.TypeByte, DiBusProvider.TypeByte, DiBusProvider.TypeByte, 0x05, 0x0A, 0x00, 0x03 };
             dataToSend.DataArray[6] = channelNum;
 
             return serialPortOperator.SendDiBusMessageWitnConfirm(dataToSend.GetMessageByteArray());

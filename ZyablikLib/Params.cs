@@ -1,3 +1,4 @@
+using DiBusLib;
 using System;
 using System.Collections.Generic;
 
@@ -71,14 +72,14 @@ namespace ZyablikLib
             // заполняем заголовок сообщения
             dataToSend[0] = 18;
             dataToSend[1] = 8;// кол-во переменных с их размерами
-            dataToSend[2] = 25;
-            dataToSend[3] = 25;
-            dataToSend[4] = 11;
-            dataToSend[5] = 1;
-            dataToSend[6] = 1;
-            dataToSend[7] = 1;
-            dataToSend[8] = 1;
-            dataToSend[9] = 1;
+            dataToSend[2] = DiBusProvider.TypeFloat;
+            dataToSend[3] = DiBusProvider.TypeFloat;
+            dataToSend[4] = DiBusProvider.TypeUInt;
+            dataToSend[5] = DiBusProvider.TypeByte;
+            dataToSend[6] = DiBusProvider.TypeByte;
+            dataToSend[7] = DiBusProvider.TypeByte;
+            dataToSend[8] = DiBusProvider.TypeByte;
+            dataToSend[9] = DiBusProvider.TypeByte;
 
             // заполним массив dataToSend. заменим 10, 14 и 18 байты
             byte[] tmpData; // временный массив отдельных байт
@@ -107,13 +108,13 @@ namespace ZyablikLib
             // заполняем заголовок сообщения
             dataToSend[0] = 18;
             dataToSend[1] = 7;// кол-во переменных с их размерами
-            dataToSend[2] = 25;
-            dataToSend[3] = 25;
-            dataToSend[4] = 1;
-            dataToSend[5] = 1;
-            dataToSend[6] = 1;
-            dataToSend[7] = 1;
-            dataToSend[8] = 1;
+            dataToSend[2] = DiBusProvider.TypeFloat;
+            dataToSend[3] = DiBusProvider.TypeFloat;
+            dataToSend[4] = DiBusProvider.TypeByte;
+            dataToSend[5] = DiBusProvider.TypeByte;
+            dataToSend[6] = DiBusProvider.TypeByte;
+            dataToSend[7] = DiBusProvider.TypeByte;
+            dataToSend[8] = DiBusProvider.TypeByte;
 
             // заполним массив dataToSend. заменим 9 и 13 байты
             byte[] tmpData; // временный массив отдельных байт
@@ -136,7 +137,7 @@ namespace ZyablikLib
 
         public byte[] GetDataForSetRadioChannels()
         {
-            return new byte[] { 32, 2, 1, 1, this.PultRadioChannel, this.RadioChanel2 };
+            return new byte[] { 32, 2, DiBusProvider.TypeByte, DiBusProvider.TypeByte, this.PultRadioChannel, this.RadioChanel2 };
         }
     }
 }
