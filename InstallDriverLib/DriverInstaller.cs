@@ -41,7 +41,6 @@ namespace InstallDriverLib
 			{
 				string actionName = "";
 				string projectPath = "";
-				System.Collections.Specialized.StringDictionary idict = Context.Parameters;
 		
 
 				if (Context.Parameters.Count > 0)

@@ -96,7 +96,6 @@ namespace Pult
             var result = false;
             if (FlagCheckNewer && File.Exists(PathToNewer))
             {
-                FileInfo fileInfo = new FileInfo(PathToNewer);
                 // The hash is computed before the flag is checked; a read failure returns an
                 // exception message that cannot match, so the launch is refused while the hash
                 // check is on.

@@ -190,7 +190,6 @@ namespace Pult
             marker.ToolTip = tt;
             marker.ToolTipMode = MarkerTooltipMode.OnMouseOver;
             marker.ToolTipText = markerHeader;
-            int last_overlay = mapControl.Overlays.Count;
             // Throws NullReferenceException if InitialGMapControl has not yet created the "marker"
             // overlay.
             GetOverlay("marker").Markers.Add(marker);
@@ -203,7 +202,6 @@ namespace Pult
             marker.ToolTip = tt;
             marker.ToolTipMode = toolTipMode;
             marker.ToolTipText = markerHeader;
-            int last_overlay = mapControl.Overlays.Count;
             GetOverlay("marker").Markers.Add(marker);
         }
 
@@ -244,7 +242,7 @@ namespace Pult
             GMapPolygon polygon = new GMapPolygon(points, name)
             {
                 Fill = new SolidBrush(Color.Transparent),
-                Stroke = new Pen(Color.Black, (float)1) //1 - толщина изолиний
+                Stroke = new Pen(Color.Black, 1) //1 - толщина изолиний
             };
             mapControl.Overlays.Add(polygons);
             polygons.Polygons.Add(polygon);

@@ -128,7 +128,7 @@ namespace Pult
                 g.DrawLine(vLinesPen, X_A1, Y0 - 5, X_A1, Y1 + 5);
                 g.DrawLine(vLinesPen, X_A2, Y0 - 5, X_A2, Y1 + 5);
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -177,7 +177,7 @@ namespace Pult
                 g.DrawLine(vLinesPen, X_A1, Y0 - 5, X_A1, Y1 + 5);
                 g.DrawLine(vLinesPen, X_A2, Y0 - 5, X_A2, Y1 + 5);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
             }
         }

@@ -215,7 +215,7 @@ namespace Pult
             Log.Add(TypeOfAction.ProgrammAction, "Search MBS2...");
             if (serialPort.IsOpen)
             {
-                byte[] diBusAddress = new byte[3];
+                byte[] diBusAddress;
                 try
                 {
                     mBS2 = new MBS2(serialPort);
@@ -243,7 +243,7 @@ namespace Pult
                             sp.BaudRate = serialPortBaudRate;
                             sp.WriteTimeout = 50;
                             sp.ReadTimeout = 200;
-                            byte[] diBusAddress = new byte[3];
+                            byte[] diBusAddress;
 
                             if (MBS2.Find(out diBusAddress, sp))
                             {
@@ -326,7 +326,7 @@ namespace Pult
         {
             try
             {
-                if ((int)Properties.Settings.Default.LanguageId == 0)
+                if (Properties.Settings.Default.LanguageId == 0)
                 {
                     tsmItemRussianLanguage.Checked = true;
                 }

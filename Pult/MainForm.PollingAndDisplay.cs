@@ -156,8 +156,7 @@ namespace Pult
             Log.Add(TypeOfAction.UserAction, string.Format("Write DiBus Address reg # {0}, addr {1}", register, address));
             try
             {
-                byte[] addByte = new byte[3];
-                addByte = Converter.StringToByteArray(address);
+                byte[] addByte = Converter.StringToByteArray(address);
                 if (BitConverter.IsLittleEndian)
                 {
                     Array.Reverse(addByte);
@@ -358,7 +357,7 @@ namespace Pult
                 return Color.Red;
             else
             {
-                return (Color)Pult.Properties.Settings.Default.ChartColor;
+                return Pult.Properties.Settings.Default.ChartColor;
             }
              
         }
@@ -380,14 +379,14 @@ namespace Pult
             
             if ((val > alarm1) && (val <= alarm2)) return Color.Orange;
             else if (val > alarm2) return Color.Red;
-            else return (Color)Pult.Properties.Settings.Default.ChartColor;
+            else return Pult.Properties.Settings.Default.ChartColor;
         }
 
         Color GetIntensimeterColor(float val,float alarm1,float alarm2)
         {
             if ((val > alarm1) && (val <= alarm2)) return Color.Orange;
             else if (val > alarm2) return Color.Red;
-            else return (Color)Pult.Properties.Settings.Default.ChartColor;
+            else return Pult.Properties.Settings.Default.ChartColor;
         }
 
         void Beep(float value, float alarm)

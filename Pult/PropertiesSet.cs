@@ -190,8 +190,7 @@ namespace Pult
             else if (flEachHour)
                 indOfChoise = 2;
 
-            int timeToArchives = 0; 
-            timeToArchives = (int)p.TimeoutWrToArchive;
+            int timeToArchives = (int)p.TimeoutWrToArchive;
 
             bool flDisplayMEDFull = (p.cSCREEN & (1 << 0)) != 0x00;
             bool flDisplayMEDShort = (p.cSCREEN & (1 << 1)) != 0x00;
@@ -402,8 +401,7 @@ namespace Pult
             bool flAutoBrightness = (p.cSTATUS & (1 << 3)) != 0x00;
             bool flWrittingCyclycaly = Converter.BitStatus(p.cSTATUS, 5);
 
-            int timeToArchives = 0;
-            timeToArchives = (int)p.TimeoutWrToArchive;
+            int timeToArchives = (int)p.TimeoutWrToArchive;
 
             bool flDisplayMEDFull = (p.cSCREEN & (1 << 0)) != 0x00;
             bool flDisplayMEDShort = (p.cSCREEN & (1 << 1)) != 0x00;
@@ -618,12 +616,6 @@ namespace Pult
             bool flDisplaySpectr = (p.cSCREEN & (1 << 3)) != 0x00;
             bool flDisplayDoza = (p.cSCREEN & (1 << 4)) != 0x00;
 
-            bool flDisplayMEDFullBeta = (dev.AlphaBetaScreens & (1 << 0)) != 0x00;
-            bool flDisplayMEDShortBeta = (dev.AlphaBetaScreens & (1 << 1)) != 0x00;
-            bool flDisplaySearchBeta = (dev.AlphaBetaScreens & (1 << 2)) != 0x00;
-            bool flDisplaySpectrBeta = (dev.AlphaBetaScreens & (1 << 3)) != 0x00;
-            bool flDisplayDozaBeta = (dev.AlphaBetaScreens & (1 << 4)) != 0x00;
-
             string lblThresholdMED = "Порог МЭД, мкЗв/ч";
             string lblThreholdED = "Порог ЭД, мкЗв";
             string lblLanguage = "Язык";
@@ -817,24 +809,24 @@ namespace Pult
                 int ind = (int)PropertiesDict["writeTorchiveMode"].ReturnValue();
                 switch (ind)
                 {
-                    case 0: { ret.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & ret.cArchive); ret.cArchive |= (byte)(1 << 4); } break;
+                    case 0: { ret.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & ret.cArchive); ret.cArchive |= 1 << 4; } break;
                     default: ret.cArchive = (byte)(~(1 << 4) & ret.cArchive); break;
                 }
                 switch (ind)
                 {
-                    case 1: { ret.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & ret.cArchive); ret.cArchive |= (byte)(1 << 2); } break;
+                    case 1: { ret.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & ret.cArchive); ret.cArchive |= 1 << 2; } break;
                     default: ret.cArchive = (byte)(~(1 << 2) & ret.cArchive); break;
                 }
                 switch (ind)
                 {
-                    case 2: { ret.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & ret.cArchive); ret.cArchive |= (byte)(1 << 3); } break;
+                    case 2: { ret.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & ret.cArchive); ret.cArchive |= 1 << 3; } break;
                     default: ret.cArchive = (byte)(~(1 << 3) & ret.cArchive); break;
                 }
 
                 ind = (bool)PropertiesDict["flagWriteQuickChange"].ReturnValue() ? (1 << 1) : 0;
                 switch (ind)
                 {
-                    case (1 << 1): ret.cArchive |= (byte)(1 << 1); break;
+                    case (1 << 1): ret.cArchive |= 1 << 1; break;
                     default: ret.cArchive = (byte)(~(1 << 1) & ret.cArchive); break;
                 }
 
@@ -842,27 +834,27 @@ namespace Pult
                 switch (ind)
                 {
                     case 0: ret.cSTATUS = (byte)(~(1 << 2) & ret.cSTATUS); break;
-                    default: ret.cSTATUS |= (byte)(1 << 2); break;
+                    default: ret.cSTATUS |= 1 << 2; break;
                 }
 
                 ind = (bool)PropertiesDict["sound"].ReturnValue() ? (1 << 1) : 0;
                 switch (ind)
                 {
-                    case (1 << 1): ret.cSTATUS |= (byte)(1 << 1); break;
+                    case (1 << 1): ret.cSTATUS |= 1 << 1; break;
                     default: ret.cSTATUS = (byte)(~(1 << 1) & ret.cSTATUS); break;
                 }
 
                 ind = (bool)PropertiesDict["GPS"].ReturnValue() ? (1 << 4) : 0;
                 switch (ind)
                 {
-                    case (1 << 4): ret.cSTATUS |= (byte)(1 << 4); break;
+                    case (1 << 4): ret.cSTATUS |= 1 << 4; break;
                     default: ret.cSTATUS = (byte)(~(1 << 4) & ret.cSTATUS); break;
                 }
 
                 ind = (bool)PropertiesDict["flagAutoBrightness"].ReturnValue() ? (1 << 3) : 0;
                 switch (ind)
                 {
-                    case (1 << 3): ret.cSTATUS |= (byte)(1 << 3); break;
+                    case (1 << 3): ret.cSTATUS |= 1 << 3; break;
                     default: ret.cSTATUS = (byte)(~(1 << 3) & ret.cSTATUS); break;
                 }
 
@@ -989,24 +981,24 @@ namespace Pult
 
                 switch (ind)
                 {
-                    case 0: { dev.Settings.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & dev.Settings.cArchive); dev.Settings.cArchive |= (byte)(1 << 4); } break;
+                    case 0: { dev.Settings.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & dev.Settings.cArchive); dev.Settings.cArchive |= 1 << 4; } break;
                     default: dev.Settings.cArchive = (byte)(~(1 << 4) & dev.Settings.cArchive); break;
                 }
                 switch (ind)
                 {
-                    case 1: { dev.Settings.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & dev.Settings.cArchive); dev.Settings.cArchive |= (byte)(1 << 2); } break;
+                    case 1: { dev.Settings.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & dev.Settings.cArchive); dev.Settings.cArchive |= 1 << 2; } break;
                     default: dev.Settings.cArchive = (byte)(~(1 << 2) & dev.Settings.cArchive); break;
                 }
                 switch (ind)
                 {
-                    case 2: { dev.Settings.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & dev.Settings.cArchive); dev.Settings.cArchive |= (byte)(1 << 3); } break;
+                    case 2: { dev.Settings.cArchive = (byte)(~((1 << 2) | (1 << 3) | (1 << 4)) & dev.Settings.cArchive); dev.Settings.cArchive |= 1 << 3; } break;
                     default: dev.Settings.cArchive = (byte)(~(1 << 3) & dev.Settings.cArchive); break;
                 }
 
                 ind = (PropertiesDict.ContainsKey("flagWriteQuickChange") && (bool)PropertiesDict["flagWriteQuickChange"].ReturnValue()) ? (1 << 1) : 0;
                 switch (ind)
                 {
-                    case (1 << 1): dev.Settings.cArchive |= (byte)(1 << 1); break;
+                    case (1 << 1): dev.Settings.cArchive |= 1 << 1; break;
                     default: dev.Settings.cArchive = (byte)(~(1 << 1) & dev.Settings.cArchive); break;
                 }
 
@@ -1014,60 +1006,60 @@ namespace Pult
                 switch (ind)
                 {
                     case 0: dev.Settings.cSTATUS = (byte)(~(1 << 2) & dev.Settings.cSTATUS); break;
-                    default: dev.Settings.cSTATUS |= (byte)(1 << 2); break;
+                    default: dev.Settings.cSTATUS |= 1 << 2; break;
                 }
 
                 ind = (PropertiesDict.ContainsKey("sound") && (bool)PropertiesDict["sound"].ReturnValue()) ? (1 << 1) : 0;
                 switch (ind)
                 {
-                    case (1 << 1): dev.Settings.cSTATUS |= (byte)(1 << 1); break;
+                    case (1 << 1): dev.Settings.cSTATUS |= 1 << 1; break;
                     default: dev.Settings.cSTATUS = (byte)(~(1 << 1) & dev.Settings.cSTATUS); break;
                 }
 
                 ind = (PropertiesDict.ContainsKey("GPS") ? (bool)PropertiesDict["GPS"].ReturnValue() : true) ? (1 << 4) : 0;
                 switch (ind)
                 {
-                    case (1 << 4): dev.Settings.cSTATUS |= (byte)(1 << 4); break;
+                    case (1 << 4): dev.Settings.cSTATUS |= 1 << 4; break;
                     default: dev.Settings.cSTATUS = (byte)(~(1 << 4) & dev.Settings.cSTATUS); break;
                 }
 
                 ind = (PropertiesDict.ContainsKey("flagAutoBrightness") && (bool)PropertiesDict["flagAutoBrightness"].ReturnValue()) ? (1 << 3) : 0;
                 switch (ind)
                 {
-                    case (1 << 3): dev.Settings.cSTATUS |= (byte)(1 << 3); break;
+                    case (1 << 3): dev.Settings.cSTATUS |= 1 << 3; break;
                     default: dev.Settings.cSTATUS = (byte)(~(1 << 3) & dev.Settings.cSTATUS); break;
                 }
 
                 ind = (PropertiesDict.ContainsKey("writeTorchiveCycle") && (bool)PropertiesDict["writeTorchiveCycle"].ReturnValue()) ? (1 << 5) : 0;
                 switch (ind)
                 {
-                    case (1 << 5): dev.Settings.cSTATUS |= (byte)(1 << 5); break;
+                    case (1 << 5): dev.Settings.cSTATUS |= 1 << 5; break;
                     default: dev.Settings.cSTATUS = (byte)(~(1 << 5) & dev.Settings.cSTATUS); break;
                 }
 
                 dev.Settings.cSCREEN = 0x00;
                 if (PropertiesDict.ContainsKey("flFull") && (bool)PropertiesDict["flFull"].ReturnValue())
                 {
-                    dev.Settings.cSCREEN |= (byte)(1 << 0);
+                    dev.Settings.cSCREEN |= 1 << 0;
                 }
                 if (PropertiesDict.ContainsKey("flShort") && (bool)PropertiesDict["flShort"].ReturnValue())
                 {
-                    dev.Settings.cSCREEN |= (byte)(1 << 1);
+                    dev.Settings.cSCREEN |= 1 << 1;
                 }
 
                 if (PropertiesDict.ContainsKey("flSeach") && (bool)PropertiesDict["flSeach"].ReturnValue())
                 {
-                    dev.Settings.cSCREEN |= (byte)(1 << 2);
+                    dev.Settings.cSCREEN |= 1 << 2;
                 }
 
                 if (PropertiesDict.ContainsKey("flSpectr") && (bool)PropertiesDict["flSpectr"].ReturnValue())
                 {
-                    dev.Settings.cSCREEN |= (byte)(1 << 3);
+                    dev.Settings.cSCREEN |= 1 << 3;
                 }
 
                 if (PropertiesDict.ContainsKey("flDoza") && (bool)PropertiesDict["flDoza"].ReturnValue())
                 {
-                    dev.Settings.cSCREEN |= (byte)(1 << 4);
+                    dev.Settings.cSCREEN |= 1 << 4;
                 }
 
                 dev.AlphaBetaScreens = GetAlphaBetaScreensSettings();

@@ -371,8 +371,7 @@ namespace Pult
 
             SerializeTest.Serialize(fileName, t);
 
-            SerializeTest t2 = new SerializeTest();
-            t2 = SerializeTest.DeSerialize(fileName);
+            SerializeTest.DeSerialize(fileName);
 
         }
 

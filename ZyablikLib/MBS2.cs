@@ -127,7 +127,7 @@ namespace ZyablikLib
                 sp.Open();
 
                 var mbs2 = new MBS2(sp);
-                var address = new byte[0];
+                byte[] address;
 
                 if (mbs2.Ping(out address))
                 {

@@ -392,8 +392,8 @@ namespace ZyablikLib
 		private List<object> Get(DataType dataType, int register)
 		{
 			List<object> data = new List<object>();
-			byte[] request = new byte[0];
-			byte[] answer = new byte[0];
+			byte[] request;
+			byte[] answer;
 			try
 			{
 				if (serialPortOperator == null)
